@@ -258,13 +258,13 @@ public class at_CaptionsManager : MonoBehaviour
 					// Is there already a line break between previous break and upcoming one?
 					if(newNext != -1)
 					{
-						lastBreak += newNext+2;
+						lastBreak += newNext+1;
 						breakAt = lastBreak + charsPerLine;
 					}
 					else
 					{
 						// If we are starting a line break, and we see a space at breakAt, activate this one
-						lastBreak = breakAt+2;
+						lastBreak = breakAt+1;
 						formatted = formatted.Remove(breakAt, 1);
 						formatted = formatted.Insert(breakAt, "\n");
 						numBreaks++;
@@ -282,7 +282,7 @@ public class at_CaptionsManager : MonoBehaviour
 				breakAt--;
 				// A line with no space before its break position stops the scan, so that line is
 				// left unbroken.
-				if(breakAt < 0) done = true;
+				if(breakAt < lastBreak) done = true;
 			}
 		}
 		

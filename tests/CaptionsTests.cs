@@ -43,4 +43,16 @@ public class CaptionsTests : SceneTest
 		Assert.Null(manager.captions);
 		Assert.False(trigger.enabled);
 	}
+
+	[Theory]
+	[InlineData("aa bb cc dddddddddddddd ee ff", 6, "aa bb\ncc\ndddddddddddddd ee ff")]
+	[InlineData("one two three four five six", 8, "one two\nthree\nfour\nfive six")]
+	[InlineData("aaa\nbbb cccc dd", 7, "aaa\nbbb\ncccc dd")]
+	[InlineData("aaa bbb ccc ddd eee fff ggg", 7, "aaa bbb\nccc ddd\neee fff\nggg")]
+	[InlineData("abcdefghij klm", 5, "abcdefghij klm")]
+	[InlineData("short", 10, "short")]
+	public void LineBreaksBreaksEachLineAtItsLastSpace(string message, int charsPerLine, string expected)
+	{
+		Assert.Equal(expected, Manager().LineBreaks(message, charsPerLine));
+	}
 }
