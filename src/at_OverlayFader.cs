@@ -143,7 +143,11 @@ public class at_OverlayFader : MonoBehaviour
 					// modify the fade color
 					Color fadeColor = Color.white;
 					// At now = 2 in that example, alpha is (2 - 1) / 2 = 0.5.
-					fadeColor.a = Mathf.Lerp(0.0f, 1.0f, (now - fadeUpStart) / fadeUpDuration);
+					float fadeProgress = (now - fadeUpStart) / fadeUpDuration;
+					// read the progress through the optional fade up curve
+					if(fadeUpInterpolation != null && fadeUpInterpolation.length > 0)
+						fadeProgress = fadeUpInterpolation.Evaluate(fadeProgress);
+					fadeColor.a = Mathf.Lerp(0.0f, 1.0f, fadeProgress);
 					GUI.color = fadeColor;
 					// draw the overlay
 					GUI.DrawTexture(new Rect(0,0,Screen.width, Screen.height), overlayImage);
@@ -169,9 +173,11 @@ public class at_OverlayFader : MonoBehaviour
 					// modify the fade color
 					Color fadeColor = Color.white;
 					// Note we have to calculate disregarding fade up inclusion
-					fadeColor.a = 
-						Mathf.Lerp(1.0f, 0.0f, 
-						           (now - (fadeDownStart + (fadeUpStart + fadeUpDuration))) / fadeDownDuration);
+					float fadeProgress = (now - (fadeDownStart + (fadeUpStart + fadeUpDuration))) / fadeDownDuration;
+					// read the progress through the optional fade down curve
+					if(fadeDownInterpolation != null && fadeDownInterpolation.length > 0)
+						fadeProgress = fadeDownInterpolation.Evaluate(fadeProgress);
+					fadeColor.a = Mathf.Lerp(1.0f, 0.0f, fadeProgress);
 					GUI.color = fadeColor;
 					// draw the overlay
 					GUI.DrawTexture(new Rect(0,0,Screen.width, Screen.height), overlayImage);
