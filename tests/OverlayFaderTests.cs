@@ -22,6 +22,41 @@ public class OverlayFaderTests : SceneTest
 	}
 
 	[Fact]
+	public void OverlayFadesUpHoldsAndFadesDownThenStops()
+	{
+		at_OverlayFader fader = Fader(false);
+		Assert.Equal(new[] { "alpha 0", "alpha 0.25", "alpha 0.5", "alpha 0.75", "alpha 1", "alpha 1", "alpha 1", "alpha 1",
+			"alpha 1", "alpha 0.75", "alpha 0.5", "alpha 0.25", "alpha 0" }, Frames(13));
+		Drawing overlay = GUI.drawn.Single();
+		Assert.Equal((new Rect(0, 0, 1024, 768), 3), (overlay.rect, overlay.depth));
+		Assert.Equal(new[] { "", "" }, Frames(2));
+		Assert.False(fader.enabled);
+	}
+
+	[Fact]
+	public void ResetFaderSwitchesOffAndRunsAgainWhenSwitchedOn()
+	{
+		at_OverlayFader fader = Fader(true);
+		Frames(15);
+		Assert.False(fader.gameObject.activeSelf);
+		fader.gameObject.SetActive(true);
+		Assert.Equal(new[] { "alpha 0.25", "alpha 0.5", "alpha 0.75", "alpha 1" }, Frames(4));
+	}
+
+	[Theory]
+	[InlineData(false, 1.0f)]
+	[InlineData(true, -1.0f)]
+	public void FaderWithoutImageOrWithNegativeTimingLogsAnErrorAndDrawsNothing(bool withImage, float fadeDownStart)
+	{
+		at_OverlayFader fader = Fader(false);
+		if(!withImage) fader.overlayImage = null;
+		fader.fadeDownStart = fadeDownStart;
+		Assert.Equal(new[] { "", "" }, Frames(2));
+		Assert.False(fader.enabled);
+		Assert.Contains(Debug.logged, line => line.StartsWith("Error"));
+	}
+
+	[Fact]
 	public void FadeCurvesShapeTheFades()
 	{
 		at_OverlayFader curved = Fader(false);
