@@ -45,6 +45,7 @@ public class at_CaptionsManager : MonoBehaviour
 	private int captionsFontSize = 30;
 	private int charactersPerLine = 59;
 	private bool logging;
+	private bool started;
 	
 	
 	/////////////////////////////////
@@ -62,7 +63,9 @@ public class at_CaptionsManager : MonoBehaviour
 	void OnLevelWasLoaded()
 	{
 		// Drops any series still running so captions from the previous level are not carried into
-		// the new one.
+		// the new one. A manager of the newly loaded scene has not started yet and keeps its captions.
+		if(!started)
+			return;
 		captions = null;
 		captionString = "";
 	}
@@ -82,6 +85,7 @@ public class at_CaptionsManager : MonoBehaviour
 		
 		// Anchors the local clock; LoadCaptionSeries re-anchors it again for each new series.
 		ResetBirthTime();
+		started = true;
 	}
 	
 	
@@ -161,7 +165,7 @@ public class at_CaptionsManager : MonoBehaviour
 				   && currentCaption > -1)
 				{
 					// CHECK: are we dealing with a named speaker?
-					if(captions[currentCaption].captionSpeaker != "")
+					if(!string.IsNullOrEmpty(captions[currentCaption].captionSpeaker))
 					{
 						// format speaker name with caption text
 						captionString = captions[currentCaption].captionSpeaker + ": " 

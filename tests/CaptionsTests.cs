@@ -89,6 +89,16 @@ public class CaptionsTests : SceneTest
 	}
 
 	[Fact]
+	public void LevelLoadKeepsTheNewSceneManagersInspectorCaptions()
+	{
+		GameObject o = Inactive("Captions Manager");
+		o.AddComponent<at_CaptionsManager>().captions = new[] { Caption("", "Inspector") };
+		o.SetActive(true);
+		Host.LoadLevel();
+		Assert.Equal(new[] { "", "", "Inspector" }, Frames(3));
+	}
+
+	[Fact]
 	public void ResetTriggerSwitchesOffAndSendsAgainAfterItsDelay()
 	{
 		Manager();
