@@ -142,7 +142,8 @@ public class at_OverlayFader : MonoBehaviour
 				{
 					// modify the fade color
 					Color fadeColor = Color.white;
-					// At now = 2 in that example, alpha is (2 - 1) / 2 = 0.5.
+					// With a fade up start of 1 and a duration of 2, at now = 2 the progress is
+					// (2 - 1) / 2 = 0.5.
 					float fadeProgress = (now - fadeUpStart) / fadeUpDuration;
 					// read the progress through the optional fade up curve
 					if(fadeUpInterpolation != null && fadeUpInterpolation.length > 0)
